@@ -1,0 +1,6 @@
+public enum Theme
+{
+    Old,
+    Now,
+    Future
+}
