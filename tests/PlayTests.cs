@@ -1,0 +1,101 @@
+using System.Collections.Generic;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class PlayTests
+{
+    [Theory]
+    [InlineData("PastButton", Theme.Old, "Do", "car_old")]
+    [InlineData("CurrentButton", Theme.Now, "I", "car_now")]
+    [InlineData("FutureButton", Theme.Future, "we", "car_future")]
+    public void AnEraStartsMainWithItsSongAndCar(string button, Theme era, string firstLyric, string carSprite)
+    {
+        Game.Start("click StartButton", "click " + button, "wait 2.5");
+
+        Assert.Equal("Main", SceneManager.GetActiveScene().name);
+        Assert.Equal(era, Object.FindObjectOfType<RowSpawner>().GetSelectedTheme());
+        Assert.Equal(carSprite, GameObject.Find("Car").GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Equal(firstLyric, Game.FirstRow().Single(word => word.IsCorrect()).GetComponent<TextMeshPro>().text);
+    }
+
+    [Fact]
+    public void RowsComeAfterTheLyricsDelayWithTheRightWordGreenAndGoPastTheCar()
+    {
+        Game.Start("click StartButton", "click PastButton", "wait 1.9");
+        Assert.Null(GameObject.Find("WordRow_0"));
+
+        string printed = Game.Run("wait 0.2");
+        Transform row = GameObject.Find("WordRow_0").transform;
+        List<TextMeshPro> words = Game.FirstRow().ConvertAll(word => word.GetComponent<TextMeshPro>());
+        Assert.Equal(new[] { -2f, 0f, 2f }, words.Select(word => word.transform.position.x));
+        TextMeshPro right = Assert.Single(words, word => word.color.g == 1f);
+        Assert.Equal("Do", right.text);
+        Assert.Equal(3f, right.fontSize);
+        Assert.Equal(2, words.Count(word => word.color.r == 1f && word.color.g == 0f));
+        Assert.Contains("audio delay: 0.4)", printed);
+
+        float y = row.position.y;
+        Game.Run("wait 0.5");
+        Assert.Equal(y - 2.5f, row.position.y, 0.1f);
+
+        Game.Run("wait 3.5");
+        Assert.Null(GameObject.Find("WordRow_0"));
+        Assert.NotNull(GameObject.Find("WordRow_1"));
+    }
+
+    [Fact]
+    public void TheCarChangesLaneWithTheKeysAndStopsAtTheEdges()
+    {
+        Game.Start("click StartButton", "click PastButton");
+        CarController car = Object.FindObjectOfType<CarController>();
+
+        Game.Run("press D", "wait 1", "press RightArrow", "wait 1");
+        Assert.Equal(2, car.GetCurrentLane());
+        Assert.Equal(2f, car.transform.position.x);
+
+        Game.Run("hold A 1", "wait 0.5");
+        Assert.Equal(0, car.GetCurrentLane());
+        Assert.Equal(-2f, car.transform.position.x);
+
+        Game.Run("hold LeftArrow 1");
+        Assert.Equal(0, car.GetCurrentLane());
+    }
+
+    [Fact]
+    public void TheRightWordScoresAPoint()
+    {
+        Game.Start("click StartButton", "click PastButton", "wait 2.5");
+        WordDisplay right = Game.FirstRow().Single(word => word.IsCorrect());
+
+        Game.Run(Game.SteerTo(right.transform.position.x), "wait 2");
+
+        Assert.Equal(1, Object.FindObjectOfType<GameScore>().GetScore());
+        Assert.True(right == null);
+    }
+
+    [Fact]
+    public void AWrongWordScoresNothing()
+    {
+        Game.Start("click StartButton", "click PastButton", "wait 2.5");
+        WordDisplay wrong = Game.FirstRow().First(word => !word.IsCorrect());
+
+        Game.Run(Game.SteerTo(wrong.transform.position.x), "wait 2");
+
+        Assert.True(wrong == null);
+        Assert.Equal(0, Object.FindObjectOfType<GameScore>().GetScore());
+    }
+
+    [Fact]
+    public void TheRoadScrollsAndWraps()
+    {
+        Game.Start("click StartButton", "click PastButton", "wait 1");
+        Transform road = GameObject.Find("Road").transform;
+        Assert.InRange(road.position.z, -5.5f, -4.5f);
+
+        Game.Run("wait 1.5");
+        Assert.InRange(road.position.z, 7f, 8f);
+    }
+}
