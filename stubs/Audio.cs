@@ -1,5 +1,7 @@
-// Stand-in for Unity's sound (UnityEngine, UnityEngine.Audio): silent placeholder clips, audio sources and
-// the mixer, with only the members that src/ uses.
+// Stand-in for Unity's sound (UnityEngine, UnityEngine.Audio): silent placeholder clips, audio sources that
+// print a line for each sound they play (the speaker's part), and the mixer, with only the members that src/ uses.
+using System;
+using System.Collections.Generic;
 using UnityEngine.Audio;
 
 namespace UnityEngine
@@ -19,10 +21,19 @@ namespace UnityEngine
 
         public void Play()
         {
+            Print("play", clip, loop);
         }
 
         public void PlayOneShot(AudioClip clip)
         {
+            Print("one shot", clip, false);
+        }
+
+        void Print(string how, AudioClip played, bool loops)
+        {
+            string group = outputAudioMixerGroup != null ? outputAudioMixerGroup.name : "no group";
+            Console.WriteLine(FormattableString.Invariant(
+                $"[Sound] {how} {played.name} on {group} (volume {volume:F2}, pitch {pitch:F2}, {(loops ? "looping" : "once")})"));
         }
     }
 }
@@ -31,7 +42,14 @@ namespace UnityEngine.Audio
 {
     public class AudioMixer : Object
     {
-        public bool SetFloat(string name, float value) => false;
+        readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
+
+        public bool SetFloat(string name, float value)
+        {
+            parameters[name] = value;
+            Console.WriteLine(FormattableString.Invariant($"[Mixer] {this.name}: {name} = {value:F2} dB"));
+            return true;
+        }
     }
 
     public class AudioMixerGroup : Object

@@ -52,7 +52,8 @@ public class PlayTests
         Game.Start("click StartButton", "click PastButton");
         CarController car = Object.FindObjectOfType<CarController>();
 
-        Game.Run("press D", "wait 1", "press RightArrow", "wait 1");
+        string printed = Game.Run("press D", "wait 1", "press RightArrow", "wait 1");
+        Assert.Contains("[Sound] one shot lane_change on SFX (volume 0.60", printed);
         Assert.Equal(2, car.GetCurrentLane());
         Assert.Equal(2f, car.transform.position.x);
 
@@ -70,8 +71,11 @@ public class PlayTests
         Game.Start("click StartButton", "click PastButton", "wait 2.5");
         WordDisplay right = Game.FirstRow().Single(word => word.IsCorrect());
 
-        Game.Run(Game.SteerTo(right.transform.position.x), "wait 2");
+        string printed = Game.Run(Game.SteerTo(right.transform.position.x), "wait 2");
 
+        int pop = printed.IndexOf("[Sound] one shot pop on SFX");
+        Assert.InRange(pop, 0, printed.IndexOf("[Sound] one shot success on SFX"));
+        Assert.Contains("[Sound] one shot Do on Vocals", printed);
         Assert.Equal(1, Object.FindObjectOfType<GameScore>().GetScore());
         Assert.True(right == null);
     }
@@ -82,7 +86,11 @@ public class PlayTests
         Game.Start("click StartButton", "click PastButton", "wait 2.5");
         WordDisplay wrong = Game.FirstRow().First(word => !word.IsCorrect());
 
-        Game.Run(Game.SteerTo(wrong.transform.position.x), "wait 2");
+        string printed = Game.Run(Game.SteerTo(wrong.transform.position.x), "wait 2");
+
+        int pop = printed.IndexOf("[Sound] one shot pop on SFX");
+        Assert.InRange(pop, 0, printed.IndexOf("[Sound] one shot error on SFX"));
+        Assert.DoesNotContain("success", printed);
 
         Assert.True(wrong == null);
         Assert.Equal(0, Object.FindObjectOfType<GameScore>().GetScore());
