@@ -6,19 +6,31 @@ namespace UnityEngine
     {
         public float orthographicSize;
 
-        public static Camera main => null;
+        public static Camera main => FindObjectOfType<Camera>();
     }
 
-    public class Renderer : Component
+    public abstract class Renderer : Component
     {
-        public virtual Bounds bounds => new Bounds();
+        public abstract Bounds bounds { get; }
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
+
+        // Centred on the object: the sprite's size times the object's scale.
+        public override Bounds bounds
+        {
+            get
+            {
+                Vector2 size = sprite != null ? sprite.size : new Vector2(0f, 0f);
+                Vector3 scale = transform.localScale;
+                return new Bounds(transform.position, new Vector3(size.x * scale.x, size.y * scale.y, 0f));
+            }
+        }
     }
 
+    // A blank placeholder with a size.
     public class Sprite : Object
     {
         internal Vector2 size;

@@ -71,13 +71,19 @@ public class PlayTests
         Game.Start("click StartButton", "click PastButton", "wait 2.5");
         WordDisplay right = Game.FirstRow().Single(word => word.IsCorrect());
 
-        string printed = Game.Run(Game.SteerTo(right.transform.position.x), "wait 2");
+        string printed = Game.Run(Game.SteerTo(right.transform.position.x), "wait 1");
 
         int pop = printed.IndexOf("[Sound] one shot pop on SFX");
         Assert.InRange(pop, 0, printed.IndexOf("[Sound] one shot success on SFX"));
         Assert.Contains("[Sound] one shot Do on Vocals", printed);
         Assert.Equal(1, Object.FindObjectOfType<GameScore>().GetScore());
+        Assert.Equal("Score: 1", GameObject.Find("Score").GetComponent<TextMeshProUGUI>().text);
+        Assert.True(right != null);
+        Assert.NotNull(GameObject.Find("CollectParticles"));
+
+        Game.Run("wait 1");
         Assert.True(right == null);
+        Assert.Null(GameObject.Find("CollectParticles"));
     }
 
     [Fact]
