@@ -91,7 +91,7 @@ public static class Program
         {
             string line = new string(' ', 2 * depth + 2) + obj.name + " " + obj.transform.position;
             TMP_Text text = obj.GetComponent<TMP_Text>();
-            if (text != null) line += $" text \"{text.text}\" colour {text.color}";
+            if (text != null) line += $" text \"{text.text}\" colour {text.color} scale {obj.transform.localScale.x:F3}";
             SpriteRenderer sprite = obj.GetComponent<SpriteRenderer>();
             if (sprite != null && sprite.sprite != null) line += " sprite " + sprite.sprite.name;
             Camera camera = obj.GetComponent<Camera>();

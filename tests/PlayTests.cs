@@ -40,6 +40,13 @@ public class PlayTests
         float y = row.position.y;
         Game.Run("wait 0.5");
         Assert.Equal(y - 2.5f, row.position.y, 0.1f);
+        Assert.Equal(new[] { -2f, 0f, 2f }, words.Select(word => word.transform.localPosition.x));
+        Assert.All(words, word => Assert.Equal(row.position.y, word.transform.position.y));
+        Assert.All(words, word => Assert.Equal(1f, word.color.a));
+        Assert.All(words, word => Assert.InRange(word.transform.localScale.x, 1f, 1.05f));
+
+        Game.Run("wait 0.3");
+        Assert.All(words, word => Assert.InRange(word.transform.localScale.x, 1.001f, 1.05f));
 
         Game.Run("wait 3.5");
         Assert.Null(GameObject.Find("WordRow_0"));
