@@ -42,14 +42,10 @@ public static class Program
                 Scenes.Slide(words[1], value);
                 break;
             case "press" when words.Length == 2 && Key(words[1], out KeyCode key):
-                Engine.Key(key, true);
-                Frames(0f);
-                Engine.Key(key, false);
+                Hold(key, 0f);
                 return;
             case "hold" when words.Length == 3 && Key(words[1], out KeyCode key) && Number(words[2], out float seconds):
-                Engine.Key(key, true);
-                Frames(seconds);
-                Engine.Key(key, false);
+                Hold(key, seconds);
                 return;
             case "wait" when words.Length == 2 && Number(words[1], out float seconds):
                 Frames(seconds);
@@ -77,11 +73,18 @@ public static class Program
         }
     }
 
+    static void Hold(KeyCode key, float seconds)
+    {
+        Engine.Key(key, true);
+        Frames(seconds);
+        Engine.Key(key, false);
+    }
+
     static bool Number(string word, out float value) =>
         float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
 
     static bool Key(string word, out KeyCode key) =>
-        Enum.TryParse(word, true, out key) && Enum.IsDefined(key);
+        Enum.TryParse(word, true, out key) && char.IsLetter(word[0]);
 
     // Each active object, indented under its parent, with its position and what it shows.
     static void Show()

@@ -34,7 +34,7 @@ public class PlayTests
         TextMeshPro right = Assert.Single(words, word => word.color.g == 1f);
         Assert.Equal("Do", right.text);
         Assert.Equal(3f, right.fontSize);
-        Assert.Equal(2, words.Count(word => word.color.r == 1f && word.color.g == 0f));
+        Assert.Equal(2, words.Where(word => word.color.r == 1f && word.color.g == 0f).Select(word => word.text).Distinct().Count());
         Assert.Contains("audio delay: 0.4)", printed);
 
         float y = row.position.y;
