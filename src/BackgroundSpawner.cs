@@ -200,8 +200,8 @@ public class BackgroundSpawner : MonoBehaviour
                     curTop = currentBackground.transform.position.y;
                 }
 
-                // spawn when distance between our last recorded spawn top and the
-                // current background's top reaches our configured trigger fraction of stack height
+                // spawn when the current background's top has dropped our configured trigger
+                // fraction of stack height below the recorded stack top; each spawn raises it a full height
                 float gap = lastSpawnTopY - curTop;
                 float triggerGap = Mathf.Max(0.1f, yOffset * spawnAheadMultiplier);
                 if (gap >= triggerGap || currentBackground.transform.position.y < spawnTriggerY)
@@ -243,16 +243,6 @@ public class BackgroundSpawner : MonoBehaviour
                     // update currentBackground to the newly positioned instance
                     currentBackground = go;
                     backgrounds.Add(currentBackground);
-                        // update last recorded top for subsequent spawn calculations
-                        Renderer rr = GetAnyRenderer(currentBackground);
-                        if (rr != null)
-                        {
-                            lastSpawnTopY = rr.bounds.max.y;
-                        }
-                        else
-                        {
-                            lastSpawnTopY = currentBackground.transform.position.y;
-                        }
 
                         // Compute the next spawn point directly above the current background
                         spawnPoint = currentBackground.transform.position + Vector3.up * yOffset;

@@ -39,6 +39,10 @@ public class SceneryTests
         Game.Run("wait 5");
         Assert.True(first[0] == null);
         AssertStackedEdgeToEdge(Backgrounds());
+
+        // One spawns per background's height scrolled, so the stack keeps its size.
+        Game.Run("wait 40");
+        Assert.InRange(Backgrounds().Count, 3, 5);
     }
 
     [Fact]
