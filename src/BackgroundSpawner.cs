@@ -201,7 +201,7 @@ public class BackgroundSpawner : MonoBehaviour
                 }
 
                 // spawn when the current background's top has dropped our configured trigger
-                // fraction of stack height below the recorded stack top; each spawn raises it a full height
+                // fraction of stack height below the recorded stack top; each spawn raises the current top a full height
                 float gap = lastSpawnTopY - curTop;
                 float triggerGap = Mathf.Max(0.1f, yOffset * spawnAheadMultiplier);
                 if (gap >= triggerGap || currentBackground.transform.position.y < spawnTriggerY)
