@@ -14,7 +14,7 @@ public class BackgroundSpawner : MonoBehaviour
     // Also spawn once the current background's position drops below `spawnTriggerY`.
     [SerializeField] private float spawnTriggerY = -0.28f;
     [SerializeField] private float destroyY = -15f;
-    [SerializeField] private float spawnAheadMultiplier = 0.5f; // fraction of yOffset to spawn ahead of current
+    [SerializeField] private float spawnAheadMultiplier = 0.5f; // unused: a spawn waits a full yOffset, the height it adds
     [SerializeField] private float spawnEnableDelay = 0.1f; // time after start before automatic spawning is enabled
     [SerializeField] private float yOffset;
     [SerializeField] private int initialSpawnCount;
@@ -200,10 +200,10 @@ public class BackgroundSpawner : MonoBehaviour
                     curTop = currentBackground.transform.position.y;
                 }
 
-                // spawn when the current background's top has dropped our configured trigger
-                // fraction of stack height below the recorded stack top; each spawn raises the current top a full height
+                // spawn when distance between our last recorded spawn top and the
+                // current background's top reaches a full background height, the height each spawn adds
                 float gap = lastSpawnTopY - curTop;
-                float triggerGap = Mathf.Max(0.1f, yOffset * spawnAheadMultiplier);
+                float triggerGap = Mathf.Max(0.1f, yOffset);
                 if (gap >= triggerGap || currentBackground.transform.position.y < spawnTriggerY)
                     shouldSpawn = true;
             }
@@ -243,6 +243,16 @@ public class BackgroundSpawner : MonoBehaviour
                     // update currentBackground to the newly positioned instance
                     currentBackground = go;
                     backgrounds.Add(currentBackground);
+                        // update last recorded top for subsequent spawn calculations
+                        Renderer rr = GetAnyRenderer(currentBackground);
+                        if (rr != null)
+                        {
+                            lastSpawnTopY = rr.bounds.max.y;
+                        }
+                        else
+                        {
+                            lastSpawnTopY = currentBackground.transform.position.y;
+                        }
 
                         // Compute the next spawn point directly above the current background
                         spawnPoint = currentBackground.transform.position + Vector3.up * yOffset;

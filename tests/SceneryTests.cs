@@ -30,10 +30,10 @@ public class SceneryTests
         AssertStackedEdgeToEdge(first);
         float bottom = first[0].transform.position.y;
 
-        Game.Run("wait 3");
+        Game.Run("wait 5.5");
         List<SpriteRenderer> later = Backgrounds();
         Assert.Equal(4, later.Count);
-        Assert.Equal(bottom - 6f, first[0].transform.position.y, 0.1f);
+        Assert.Equal(bottom - 11f, first[0].transform.position.y, 0.1f);
         AssertStackedEdgeToEdge(later);
 
         Game.Run("wait 5");
