@@ -14,7 +14,6 @@ public class BackgroundSpawner : MonoBehaviour
     // Also spawn once the current background's position drops below `spawnTriggerY`.
     [SerializeField] private float spawnTriggerY = -0.28f;
     [SerializeField] private float destroyY = -15f;
-    [SerializeField] private float spawnAheadMultiplier = 0.5f; // unused: a spawn waits a full yOffset, the height it adds
     [SerializeField] private float spawnEnableDelay = 0.1f; // time after start before automatic spawning is enabled
     [SerializeField] private float yOffset;
     [SerializeField] private int initialSpawnCount;
