@@ -14,6 +14,7 @@ public class BackgroundSpawner : MonoBehaviour
     // Also spawn once the current background's position drops below `spawnTriggerY`.
     [SerializeField] private float spawnTriggerY = -0.28f;
     [SerializeField] private float destroyY = -15f;
+    [SerializeField] private float spawnAheadMultiplier = 1f; // fraction of yOffset to scroll before the next spawn; each spawn adds a full yOffset
     [SerializeField] private float spawnEnableDelay = 0.1f; // time after start before automatic spawning is enabled
     [SerializeField] private float yOffset;
     [SerializeField] private int initialSpawnCount;
@@ -200,9 +201,9 @@ public class BackgroundSpawner : MonoBehaviour
                 }
 
                 // spawn when distance between our last recorded spawn top and the
-                // current background's top reaches a full background height, the height each spawn adds
+                // current background's top reaches our configured trigger fraction of stack height
                 float gap = lastSpawnTopY - curTop;
-                float triggerGap = Mathf.Max(0.1f, yOffset);
+                float triggerGap = Mathf.Max(0.1f, yOffset * spawnAheadMultiplier);
                 if (gap >= triggerGap || currentBackground.transform.position.y < spawnTriggerY)
                     shouldSpawn = true;
             }
