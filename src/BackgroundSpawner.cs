@@ -5,7 +5,7 @@ public class BackgroundSpawner : MonoBehaviour
 {
     // backgroundPrefabs is resolved at runtime from theme-specific lists below
     [SerializeField] private List<GameObject> backgroundPrefabs; // current-selected list used for spawning
-    [HeaderAttribute("Theme Backgrounds")]
+    [Header("Theme Backgrounds")]
     [SerializeField] private List<GameObject> oldBackgroundPrefabs = new List<GameObject>();
     [SerializeField] private List<GameObject> nowBackgroundPrefabs = new List<GameObject>();
     [SerializeField] private List<GameObject> futureBackgroundPrefabs = new List<GameObject>();

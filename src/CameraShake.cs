@@ -8,7 +8,7 @@ public class CameraShake : MonoBehaviour
     [SerializeField] private float successShakeIntensity = 0.1f;
     [SerializeField] private float errorShakeDuration = 0.3f;
     [SerializeField] private float errorShakeIntensity = 0.15f;
-    [HeaderAttribute("Random Zoom")]
+    [Header("Random Zoom")]
     [SerializeField] private float minOrthographicSize = 4.5f;
     [SerializeField] private float maxOrthographicSize = 5.5f;
     [SerializeField] private float minZoomInterval = 2f;
