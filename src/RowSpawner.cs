@@ -181,8 +181,8 @@ public class RowSpawner : MonoBehaviour
         
         if (wordAudioManager != null && gameManager != null)
         {
-            bool playsWordcounting = (selectedTheme == Theme.Now) || (selectedTheme == Theme.Old) || (selectedTheme == Theme.Future);
-            wordAudioManager.Initialize(gameManager, playsWordcounting);
+            bool playsWordAudio = (selectedTheme == Theme.Now) || (selectedTheme == Theme.Old) || (selectedTheme == Theme.Future);
+            wordAudioManager.Initialize(gameManager, playsWordAudio);
         }
 
         SetPlayerSprite();
