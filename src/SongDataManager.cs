@@ -47,25 +47,6 @@ public static class SongDataManager
             "Ba de ya","dancing","in September",
             "Ba de ya","golden","dreams","were","shiny","days"
         };
-        string[] wrongWordsPool = new string[]
-        {
-            "dance","music","song","beat","rhythm","melody","tune","sound","voice","sing",
-            "love","heart","soul","feeling","emotion","passion","desire","dream","hope","joy",
-            "night","day","time","moment","hour","minute","second","clock","watch",
-            "sun","moon","star","sky","cloud","rain","wind","storm","light","dark","bright",
-
-            // Walk variations
-            "walk","run","jump","fly","swim","climb","fall","rise","move","go",
-
-            // Look/see variations
-            "see","look","watch","view","gaze","stare","glance","peek","observe","notice",
-
-            // Think/know variations
-            "think","know","feel","believe","trust","hope","wish","want","need","desire",
-
-            // Talk variations
-            "say","tell","speak","talk","whisper","shout","yell","call","ask","answer"
-        };
 
         System.Random rng = new System.Random();
 
